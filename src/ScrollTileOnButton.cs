@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class ScrollTileOnButton : MonoBehaviour {
+	public float scaling = 1f;
+	Vector2 defaultSize = Vector2.zero;
+
+	public void OnPointerDown (){
+		if (GetScrollTile().GetComponent<ScrollTile>() != null){
+			GetScrollTile().GetComponent<ScrollTile>().OnPointerDown();
+		}
+
+		defaultSize = transform.localScale;
+		transform.localScale *= scaling;
+	}
+	public void OnPointerExit(){
+		if (defaultSize != Vector2.zero){
+			transform.localScale = defaultSize;
+		}
+	}
+	protected bool IsSwiping(){
+		return (GetScrollTile() != null && GetScrollTile().GetComponent<ScrollTile>().IsSwiping());
+	}
+	private GameObject GetScrollTile(){
+		return GlobalData.GetCanvas().FindChild("ScrollTile").gameObject;
+	}
+}
