@@ -46,7 +46,7 @@ public class DialogManager : MonoBehaviour {
 	/// <param name="setText">Set text.</param>
 	/// <param name="enableClose">Enable close.</param>
 	/// <param name="okSendMessage">Ok send message.</param>
-	public static void OpenDialog(string setText, bool enableClose, string okSendMessage = ""){
+	public static void OpenDialog(string setText, bool enableClose = false, string okSendMessage = ""){
 
 		//OpenTemplateDialog _ TypeBasic
 		GameObject go = DialogManager.OpenTemplateDialog (DialogManager.DIALOG_TYPE.BASIC);

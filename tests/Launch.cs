@@ -1,0 +1,87 @@
+// Test helper: starts the game as a new process would, through example/'s builders, with its data in
+// a fresh folder, and drives it with the start program's typed commands.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Launch
+{
+    private static List<KeyValuePair<FieldInfo, object>> initial;
+    private static List<ICollection> emptyAtStart;
+
+    /// <summary>A new start: statics as a new process has them, the engine reset, scene 0 loaded.</summary>
+    public static string Start(string dataDir = null)
+    {
+        dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataDir);
+        RestoreStatics();
+        Host.Reset(dataDir);
+        Program.Start();
+        return dataDir;
+    }
+
+    /// <summary>Boots through both boot scenes to the title.</summary>
+    public static string ToTitle(string dataDir = null)
+    {
+        dataDir = Start(dataDir);
+        Do("wait 4");
+        Assert.Equal("GameScene", Host.activeScene);
+        return dataDir;
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string c in commands) Typed.Run(c);
+    }
+
+    public static T Get<T>(string path) where T : Component
+    {
+        GameObject go = Typed.Find(path);
+        Assert.True(go != null, "no active object " + path);
+        return go.GetComponent<T>();
+    }
+
+    public static bool Shown(string path) { return Typed.Find(path) != null; }
+
+    /// <summary>Captures what the game prints while the commands run.</summary>
+    public static string Output(params string[] commands)
+    {
+        TextWriter old = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try { Do(commands); }
+        finally { Console.SetOut(old); }
+        return writer.ToString();
+    }
+
+    // The game keeps static state; a new process starts from the initial values.
+    private static void RestoreStatics()
+    {
+        if (initial == null)
+        {
+            initial = new List<KeyValuePair<FieldInfo, object>>();
+            emptyAtStart = new List<ICollection>();
+            foreach (Type t in typeof(GameMain).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral) continue;
+                    object value = f.GetValue(null);
+                    if (!f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, value));
+                    else if (value is ICollection c && !(value is Array) && c.Count == 0) emptyAtStart.Add(c);
+                }
+            }
+        }
+        foreach (var pair in initial) pair.Key.SetValue(null, pair.Value);
+        foreach (ICollection c in emptyAtStart) c.GetType().GetMethod("Clear").Invoke(c, null);
+    }
+}
