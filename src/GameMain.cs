@@ -262,7 +262,7 @@ public class GameMain : MainBase
 	void InitGameMode() {
         if (nowGameMode == GameModeType.GAME)
         {
-            SoundHelper.SoundPlay(SoundHelper.BGM_TYPE.BGM_MAIN01);
+            GlobalData.SoundPlay(GlobalData.BGM_TYPE.BGM_MAIN01);
         }
 
         ChangeUIType(GlobalData._currUITYPE);

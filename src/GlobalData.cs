@@ -522,7 +522,7 @@ public class GlobalData : MonoBehaviour {
     //ゲームオーバー時の初期化処理
     public static void GameOverMethod(int nowScore){
 
-		SoundHelper.SoundStopBGM();
+		SoundStopBGM();
 
         // Only a strictly higher score replaces the record, so a tied score is not saved again.
         if (nowScore > highRecord) {
