@@ -42,7 +42,7 @@ public class NameInput : MonoBehaviour {
 	{
 		SoundHelper.SoundPlay(SoundHelper.BGM_TYPE.SE_ENTER);
 		//保存
-		GlobalData.SaveNiftyUserName(fieldTextObject.GetComponent<Text>().text);
+		GlobalData.SaveNiftyUserName(registerName);
 		
 		//ボタン非表示
 		nameOpenBtnObject.SetActive(false);

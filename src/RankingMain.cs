@@ -828,8 +828,8 @@ public class RankingMain : MainBase
 
         if (myRankingObject != null && !isFBRanking)
         {
-            myRankingObject.GetComponent<RankingTile>().SetUserName(nameInputObj.GetComponent<NameInput>().fieldTextObject.GetComponent<Text>().text);
-            myName.text = nameInputObj.GetComponent<NameInput>().fieldTextObject.GetComponent<Text>().text;
+            myRankingObject.GetComponent<RankingTile>().SetUserName(nameInputObj.GetComponent<NameInput>().GetRegisterName());
+            myName.text = nameInputObj.GetComponent<NameInput>().GetRegisterName();
         }
     }
 
