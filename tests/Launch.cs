@@ -51,6 +51,56 @@ public static class Launch
 
     public static bool Shown(string path) { return Typed.Find(path) != null; }
 
+    public static GameMain Game { get { return UnityEngine.Object.FindObjectOfType<GameMain>(); } }
+    public static CircleState Plate { get { return Get<CircleState>("MainPlate"); } }
+    public static float Swing { get { return Get<PendulumSwing>("Furiko").GetPendulunRotation().z; } }
+
+    /// <summary>Runs frames until the pendulum's angle passes the test, then taps.</summary>
+    public static string TapWhen(Func<int, bool> angle)
+    {
+        for (int i = 0; i < 600 && !angle((int)Math.Floor(Swing)); i++) Host.Step();
+        Assert.True(angle((int)Math.Floor(Swing)), "the pendulum never reached the angle");
+        return Output("click TapGround");
+    }
+
+    /// <summary>Degrees from a to b going up through 0/360.</summary>
+    public static int Up(int a, int b) { return ((b - a) % 360 + 360) % 360; }
+
+    /// <summary>Writes the backend's rows, as a tester adds other players.</summary>
+    public static void Rows(string dataDir, IEnumerable<Dictionary<string, object>> rows)
+    {
+        Directory.CreateDirectory(Path.Combine(dataDir, "ncmb"));
+        File.WriteAllText(Path.Combine(dataDir, "ncmb", "PDLFData.json"), LitJson.JsonMapper.ToJson(rows.ToList()));
+    }
+
+    public static Dictionary<string, object> Row(string id, int score, string name = "", string facebookId = "")
+    {
+        return new Dictionary<string, object> { { "objectId", id }, { "UserName", name }, { "FaceBookID", facebookId }, { "Language", "English" }, { "CountPlay", 1 }, { "HightScore", score } };
+    }
+
+    public static List<Dictionary<string, object>> Stored(string dataDir)
+    {
+        LitJson.JsonData data = LitJson.JsonMapper.ToObject(File.ReadAllText(Path.Combine(dataDir, "ncmb", "PDLFData.json")));
+        var rows = new List<Dictionary<string, object>>();
+        for (int i = 0; i < data.Count; i++)
+            rows.Add(data[i].Keys.ToDictionary(k => k, k => (object)data[i][k].ToString()));
+        return rows;
+    }
+
+    /// <summary>Sets an environment setting for the length of a test.</summary>
+    public static IDisposable Setting(string name, string value)
+    {
+        Environment.SetEnvironmentVariable(name, value);
+        return new Undo(() => Environment.SetEnvironmentVariable(name, null));
+    }
+
+    private class Undo : IDisposable
+    {
+        private readonly Action action;
+        public Undo(Action action) { this.action = action; }
+        public void Dispose() { action(); }
+    }
+
     /// <summary>Captures what the game prints while the commands run.</summary>
     public static string Output(params string[] commands)
     {
