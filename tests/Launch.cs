@@ -15,13 +15,14 @@ using Xunit;
 public static class Launch
 {
     private static List<KeyValuePair<FieldInfo, object>> initial;
-    private static List<ICollection> emptyAtStart;
+    private static List<object> emptyAtStart;
 
     /// <summary>A new start: statics as a new process has them, the engine reset, scene 0 loaded.</summary>
     public static string Start(string dataDir = null)
     {
         dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataDir);
+        Host.Reset(dataDir);
         RestoreStatics();
         Host.Reset(dataDir);
         Program.Start();
@@ -55,9 +56,10 @@ public static class Launch
     public static CircleState Plate { get { return Get<CircleState>("MainPlate"); } }
     public static float Swing { get { return Get<PendulumSwing>("Furiko").GetPendulunRotation().z; } }
 
-    /// <summary>Runs frames until the pendulum's angle passes the test, then taps.</summary>
+    /// <summary>Runs frames past the tap cooldown and until the pendulum's angle passes the test, then taps.</summary>
     public static string TapWhen(Func<int, bool> angle)
     {
+        Host.Run(0.25f);
         for (int i = 0; i < 600 && !angle((int)Math.Floor(Swing)); i++) Host.Step();
         Assert.True(angle((int)Math.Floor(Swing)), "the pendulum never reached the angle");
         return Output("click TapGround");
@@ -102,15 +104,19 @@ public static class Launch
     }
 
     /// <summary>Captures what the game prints while the commands run.</summary>
-    public static string Output(params string[] commands)
+    public static string Output(params string[] commands) { return Capture(() => Do(commands)); }
+
+    public static string Capture(Action action)
     {
         TextWriter old = Console.Out;
         var writer = new StringWriter();
         Console.SetOut(writer);
-        try { Do(commands); }
+        try { action(); }
         finally { Console.SetOut(old); }
         return writer.ToString();
     }
+
+    public static string Msg(LanguageManager.MESSAGE_ID id) { return LanguageManager.GetMessage(id); }
 
     // The game keeps static state; a new process starts from the initial values.
     private static void RestoreStatics()
@@ -118,7 +124,7 @@ public static class Launch
         if (initial == null)
         {
             initial = new List<KeyValuePair<FieldInfo, object>>();
-            emptyAtStart = new List<ICollection>();
+            emptyAtStart = new List<object>();
             foreach (Type t in typeof(GameMain).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
             {
                 RuntimeHelpers.RunClassConstructor(t.TypeHandle);
@@ -127,11 +133,11 @@ public static class Launch
                     if (f.IsLiteral) continue;
                     object value = f.GetValue(null);
                     if (!f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, value));
-                    else if (value is ICollection c && !(value is Array) && c.Count == 0) emptyAtStart.Add(c);
+                    else if (value is IEnumerable e && !(value is Array) && !(value is string) && !e.GetEnumerator().MoveNext()) emptyAtStart.Add(value);
                 }
             }
         }
         foreach (var pair in initial) pair.Key.SetValue(null, pair.Value);
-        foreach (ICollection c in emptyAtStart) c.GetType().GetMethod("Clear").Invoke(c, null);
+        foreach (object c in emptyAtStart) c.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(c, null);
     }
 }
