@@ -371,11 +371,12 @@ public static class Scenes
         return dialog;
     }
 
-    private static void Toggle(GameObject button, Object script)
+    // A button whose script also reacts to being pressed and left: OnClick, then the named handlers.
+    private static void Press(GameObject button, Object script, string down, string exit)
     {
         OnClick(button, script, "OnClick");
-        OnDown(button, script, "OnMouseDown");
-        OnExit(button, script, "OnMouseExit");
+        OnDown(button, script, down);
+        OnExit(button, script, exit);
     }
 
     private static GameObject MakeConfigDialog()
@@ -390,7 +391,7 @@ public static class Scenes
             s.onBtnSprite = Placeholder("sound_on"); s.onPushBtnSprite = Placeholder("sound_on_push");
             s.offBtnSprite = Placeholder("sound_off"); s.offPushBtnSprite = Placeholder("sound_off_push");
         });
-        Toggle(soundImage.gameObject, sound);
+        Press(soundImage.gameObject, sound, "OnMouseDown", "OnMouseExit");
 
         Image recordImage = MakeImage("RecordBtn", dialog);
         RecordChangeButton record = With<RecordChangeButton>(recordImage.gameObject, r =>
@@ -399,7 +400,7 @@ public static class Scenes
             r.onBtnSprite = Placeholder("record_on"); r.onPushBtnSprite = Placeholder("record_on_push");
             r.offBtnSprite = Placeholder("record_off"); r.offPushBtnSprite = Placeholder("record_off_push");
         });
-        Toggle(recordImage.gameObject, record);
+        Press(recordImage.gameObject, record, "OnMouseDown", "OnMouseExit");
 
         GameObject restore = MakeImage("RestoreBtn", dialog, "RestoreBtn").gameObject;
         OnClick(restore, restore.AddComponent<RestoreButton>(), "OnClick");
@@ -427,9 +428,7 @@ public static class Scenes
             p.payType = GameSetting.PAY_TYPE.NO_ADS;
             p.soldOutNoAds = Placeholder("soldOutNoAds");
         });
-        OnClick(button, purchase, "OnClick");
-        OnDown(button, purchase, "OnPointerDown");
-        OnExit(button, purchase, "OnPointerExit");
+        Press(button, purchase, "OnPointerDown", "OnPointerExit");
         AddCloseButton(dialog);
         return dialog;
     }
@@ -441,9 +440,7 @@ public static class Scenes
         GameObject button = MakeImage("BuyBtn", dialog, "BuyBtn").gameObject;
         MakeText("Text", button);
         PurchaseBuy buy = With<PurchaseBuy>(button, b => { b.closeTarget = dialog; b.scaling = 0.9f; });
-        OnClick(button, buy, "OnClick");
-        OnDown(button, buy, "OnPointerDown");
-        OnExit(button, buy, "OnPointerExit");
+        Press(button, buy, "OnPointerDown", "OnPointerExit");
         AddCloseButton(dialog);
         return dialog;
     }
