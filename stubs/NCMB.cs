@@ -15,7 +15,6 @@ namespace NCMB
     public class NCMBException : Exception
     {
         public string ErrorCode { get; private set; }
-        public string ErrorMessage { get { return Message; } }
         public NCMBException(string code, string message) : base(message) { ErrorCode = code; }
     }
 

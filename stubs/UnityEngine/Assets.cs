@@ -27,15 +27,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 
     public class TextAsset : Object
     {
         public byte[] bytes { get; private set; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public TextAsset(byte[] bytes) { this.bytes = bytes; }
     }
 

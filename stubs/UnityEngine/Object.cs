@@ -102,7 +102,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponentInChildren<T>()
         {
-            if (activeInHierarchy || isAsset)
+            if (activeInHierarchy)
             {
                 T own = GetComponent<T>();
                 if (own != null) return own;
@@ -159,11 +159,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -185,7 +183,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -221,8 +218,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays) { Host.Reparent(this, newParent, worldPositionStays); }
 
@@ -237,7 +232,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform Find(string path) { return FindChild(path); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
