@@ -16,11 +16,21 @@ public static class Launch
 {
     private static List<KeyValuePair<FieldInfo, object>> initial;
     private static List<object> emptyAtStart;
+    private static readonly List<string> folders = new List<string>();
+
+    static Launch()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => folders.ForEach(f => { try { Directory.Delete(f, true); } catch (IOException) { } });
+    }
 
     /// <summary>A new start: statics as a new process has them, the engine reset, scene 0 loaded.</summary>
     public static string Start(string dataDir = null)
     {
-        dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        if (dataDir == null)
+        {
+            dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            folders.Add(dataDir);
+        }
         Directory.CreateDirectory(dataDir);
         Host.Reset(dataDir);
         RestoreStatics();
