@@ -76,15 +76,14 @@ namespace UnityEngine
             nextFrame.Clear();
             foreach (Action a in later) Guard(a);
 
-            foreach (Behaviour b in LiveBehaviours().Where(b => b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed))
+            // Each condition is read when the component's turn comes, as earlier calls may change it.
+            foreach (Behaviour b in LiveBehaviours())
             {
-                if (!b.enabled || !b.gameObject.activeInHierarchy || b.destroyed) continue;
-                b.started = true;
-                Call(b, "Start", null);
+                if (b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) { b.started = true; Call(b, "Start", null); }
             }
-            foreach (Behaviour b in LiveBehaviours().Where(b => b.started))
+            foreach (Behaviour b in LiveBehaviours())
             {
-                if (b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Call(b, "Update", null);
+                if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Call(b, "Update", null);
             }
 
             foreach (Coroutine c in coroutines.ToList())
