@@ -49,9 +49,12 @@ public static class Typed
         return found;
     }
 
+    // The active root objects, in the order they were made.
+    private static IEnumerable<GameObject> Roots() { return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject); }
+
     private static IEnumerable<GameObject> Visible()
     {
-        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
+        foreach (GameObject root in Roots())
             foreach (GameObject go in Walk(root)) yield return go;
     }
 
@@ -106,8 +109,7 @@ public static class Typed
     {
         var sb = new System.Text.StringBuilder();
         if (Chartboost.IsShowingInterstitial) sb.AppendLine("[an interstitial ad covers the screen: closead]");
-        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
-            Describe(root, 0, sb);
+        foreach (GameObject root in Roots()) Describe(root, 0, sb);
         return sb.ToString();
     }
 
@@ -121,7 +123,8 @@ public static class Typed
         if (text != null) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         FontSprite font = go.GetComponent<FontSprite>();
         if (font != null) sb.Append(" #").Append(Number(font));
-        if (ClickTarget(go) != null && ClickTarget(go).onClick.Count > 0) sb.Append(" [click]");
+        Button button = ClickTarget(go);
+        if (button != null && button.onClick.Count > 0) sb.Append(" [click]");
         sb.AppendLine();
         foreach (Transform child in go.transform)
             if (font == null || !IsGlyph(font, child.gameObject)) Describe(child.gameObject, depth + 1, sb);
