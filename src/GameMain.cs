@@ -333,7 +333,8 @@ public class GameMain : MainBase
                     this.screenShotShareBtn.SetActive(false);
                     // If play was already the scene mode, the scene is reloaded to reset all
                     // objects. Otherwise this is the first start from the title, and the UI is
-                    // switched in place.
+                    // switched in place. Either way the game UI type is set first, for InitGameMode.
+                    GlobalData._currUITYPE = GlobalData.UITYPE_GAME;
                     if(GlobalData.GetNowSceneMode() == GlobalData.GD_SCENE_NUMBER.GAMESCENE) {
                         MoveScene(GlobalData.GD_SCENE_NUMBER.GAMESCENE);
                     }else{
@@ -344,10 +345,6 @@ public class GameMain : MainBase
                         Everyplay.SetMaxRecordingMinutesLength(5);
                         Everyplay.StartRecording();
                     }
-                    // This is set after InitGameMode has read _currUITYPE, so on the first start
-                    // from the title that call builds the UI for the old type. The game UI comes
-                    // from the reload path, where Start calls InitGameMode again.
-                    GlobalData._currUITYPE = GlobalData.UITYPE_GAME;
                 }
                 break;
 
