@@ -82,17 +82,21 @@ public class Helper {
 		return stringBuilder.ToString();
 	}
 
-	public static void WriteFields(Type type, int indent){
+	// A class already open on the path is not entered again, so a type that holds itself ends.
+	public static void WriteFields(Type type, int indent, System.Collections.Generic.List<Type> path = null){
+		path = path ?? new System.Collections.Generic.List<Type>();
+		path.Add(type);
 		foreach (System.Reflection.FieldInfo fi in type.GetFields(
 			System.Reflection.BindingFlags.NonPublic |
 			System.Reflection.BindingFlags.Instance |
 			System.Reflection.BindingFlags.Public)){
 			Debug.Log(string.Empty + new string('\t',indent) + 
 				":" + fi.FieldType.Name + "  " + fi.Name);
-			if(fi.FieldType.IsClass){
-				WriteFields(fi.FieldType,indent+1);
+			if(fi.FieldType.IsClass && !path.Contains(fi.FieldType)){
+				WriteFields(fi.FieldType,indent+1,path);
 			}
 		}
+		path.RemoveAt(path.Count - 1);
 	}
 
 	public static void ShowContent(GameObject go){

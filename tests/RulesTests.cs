@@ -63,6 +63,17 @@ public class DifficultyTests
     }
 }
 
+public class HelperTests
+{
+    private class Node { public Node next; }
+
+    [Fact]
+    public void WriteFieldsEndsOnATypeThatHoldsItself()
+    {
+        Assert.Contains(":Node  next", Launch.Capture(() => Helper.WriteFields(typeof(Node), 0)));
+    }
+}
+
 public class MessageTests
 {
     [Fact]
