@@ -133,7 +133,7 @@ public class CircleState : MonoBehaviour {
                 subOr = this.rightAngle; subSize = pn_r; plateOr = nowPen; plateSize = pn_l;
                 // The arc is never allowed to shrink to zero width. A one-degree arc is kept so
                 // that later edge maths still has two distinct edges.
-                if(plateSize == 0) { plateSize = 1; plateOr = this.rightAngle; }
+                if(plateSize == 0) { plateSize = 1; plateOr = (this.leftAngle + 1) % 360; }
             }
             else {
                  subOr = nowPen; subSize = pn_l; plateOr = this.rightAngle; plateSize = pn_r;

@@ -72,7 +72,7 @@ public class SoundHelper : MonoBehaviour
 		if (GlobalData.GetSoundFlag() == false){
 			return;
 		}
-		if (nowBgmTitle.Equals(string.Empty)){
+		if (string.IsNullOrEmpty(nowBgmTitle)){
 			return;
 		}
 		SoundManager.Instance.PlayBGM(title);

@@ -150,6 +150,10 @@ public class PlayJobsTests
         Assert.False(GlobalData.GetSoundFlag());
         Do("click ConfigBtn");
         Assert.Equal("sound_off", Get<Image>("SoundBtn").sprite.name);
+
+        // SoundHelper's toggle, before it was ever asked for a track.
+        SoundHelper.ChangeStateSound();
+        Assert.True(GlobalData.GetSoundFlag());
     }
 
     [Fact]
@@ -346,7 +350,7 @@ public class PlayJobsTests
         Do("click StartBtn");
         CircleState plate = Plate;
         plate.CheckRotation(300f, DIR.RIGHT);
-        Assert.Equal(new[] { 59, 60 }, new[] { plate.GetLeftAngle(), plate.GetRightAngle() });
+        Assert.Equal(new[] { 300, 301 }, new[] { plate.GetLeftAngle(), plate.GetRightAngle() });
         plate.CreateMainPlate(120, GlobalHelper.GetNowColor(0));
         plate.CheckRotation(60f, DIR.LEFT);
         Assert.Equal(new[] { 59, 60 }, new[] { plate.GetLeftAngle(), plate.GetRightAngle() });
