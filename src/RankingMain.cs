@@ -72,8 +72,8 @@ public class RankingMain : MainBase
     private List<Texture2D> textureList;
     
     /// <summary>
-    /// Adds at most one name per request. PHASE_FB_LOAD_USERDATA waits for this count to grow
-    /// before it sends the next request.
+    /// Adds one name per request, an empty one when the answer is empty. PHASE_FB_LOAD_USERDATA
+    /// waits for this count to grow before it sends the next request.
     /// </summary>
     void MyDataHandleResult(IResult result)
     {
@@ -82,6 +82,10 @@ public class RankingMain : MainBase
             string rawResult = Regex.Unescape(result.RawResult);
             FBUserData userData = JsonUtility.FromJson<FBUserData>(rawResult.ToString());
             nameList.Add(userData.name);
+        }
+        else
+        {
+            nameList.Add(string.Empty);
         }
     }
 
@@ -348,6 +352,9 @@ public class RankingMain : MainBase
 
             case PHASE_FB_LOAD_USERDATA:
                 
+                // With no hits there is nothing to request, and the empty ranking is built.
+                if (rankingIdList.Count == 0) { phase += PHASE_WAIT; break; }
+
                 // Only one name and picture pair is in flight at a time. The next pair is sent
                 // once both lists have caught up with the index, which keeps the entries in rank
                 // order.
@@ -506,6 +513,8 @@ public class RankingMain : MainBase
         rankingIdList.Clear();
         nameList.Clear();
         textureList.Clear();
+        allIdList.Clear();
+        loadFriendCount = -1;
         myRankingObject = null;
         loadNameAndPicture = 0;
         myNumber = -1;
@@ -621,7 +630,7 @@ public class RankingMain : MainBase
             tile.GetComponent<RankingTile>().SetScore(scoreList[i]);
             tile.GetComponent<RankingTile>().SetUserName(nameList[i]);
 
-            if (isFBRanking)
+            if (isFBRanking && textureList[i] != null)
             {
                 tile.GetComponent<RankingTile>().SetThumbnail(Sprite.Create(textureList[i], new Rect(0, 0, textureList[i].width, textureList[i].height), Vector2.zero), thumbnailColor);
             }
@@ -637,7 +646,7 @@ public class RankingMain : MainBase
                 myRankNum.GetComponent<FontSprite>().SetFontObject((i + 1).ToString());
                 myScoreNum.GetComponent<FontSprite>().SetFontObject(scoreList[i].ToString());
 
-                if (isFBRanking)
+                if (isFBRanking && textureList[i] != null)
                 {
                     myThumbnail.GetComponent<Image>().sprite = Sprite.Create(textureList[i], new Rect(0, 0, textureList[i].width, textureList[i].height), Vector2.zero);
                 }
@@ -734,7 +743,7 @@ public class RankingMain : MainBase
                                 string userName = ncmbObject["UserName"].ToString();
                                 if (userName.Length == 0)
                                 {
-                                    userName = "PDLF" + ncmbObject.ObjectId.Substring(0, 6);
+                                    userName = "PDLF_" + ncmbObject.ObjectId.Substring(0, 6);
                                 }
 
                                 GlobalData.SetWorldName(userName);

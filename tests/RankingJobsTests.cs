@@ -220,7 +220,7 @@ public class RankingJobsTests
         Assert.Equal(101, Tiles().Length);
         Assert.Equal("151", RankOf(own));
         Assert.Equal("151", Number("MyRankNum"));
-        Assert.Equal("PDLF" + OwnId.Substring(0, 6), NameOf(own));
+        Assert.Equal("PDLF_" + OwnId.Substring(0, 6), NameOf(own));
 
         // Ties that sort before the player count as no higher scores: the rank is 101 at least.
         WithRows(Enumerable.Range(0, 120).Select(i => Row("tie" + i.ToString("D13"), 0)).ToArray());
@@ -283,6 +283,16 @@ public class RankingJobsTests
         ToWorldRanking();
         Assert.False(Shown("ScrollBar"));
         Assert.False(Shown("ScrollBarBtn"));
+    }
+
+    [Fact]
+    public void AFacebookRankingWithNoRowsShowsOnlyTheInvite()
+    {
+        // The backend was down at the start, so the player's row is made only at the login, without the id.
+        using (Setting("NCMB_OFFLINE", "1")) { ToTitle(); }
+        FirstVisit();
+        Assert.Empty(Tiles());
+        Assert.True(Shown("InviteTile(Clone)"));
     }
 
     [Fact]
