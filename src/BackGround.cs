@@ -57,6 +57,7 @@ public class BackGround : MonoBehaviour {
 		// the clamp usually reaches the target in about 1 second.
 		this.counter = 2.0f;
 		this.nextColor = color;
+		this.nowColor = color;
 
 		Color c = this.gameObject.GetComponent<Image> ().color;
 

@@ -21,6 +21,7 @@ public class MainBase : MonoBehaviour
 					Debug.Log ("ShowAdInterStitial Successfully!");
 				}else{
 					Debug.Log ("Can't found AdInterStitial - Caching");
+					this.lockNextInterStitial = false;
 					UseCBManager.StartUpChartBoost();
 				}
 			}

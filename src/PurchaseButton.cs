@@ -5,7 +5,7 @@ public class PurchaseButton : MonoBehaviour {
 
     public GameObject closeTarget;
     public float scaling;
-    private Vector2 defaultSize;
+    private Vector3 defaultSize;
     public GameSetting.PAY_TYPE payType;
     public Sprite soldOutNoAds;
 

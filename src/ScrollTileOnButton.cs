@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ScrollTileOnButton : MonoBehaviour {
 	public float scaling = 1f;
-	Vector2 defaultSize = Vector2.zero;
+	Vector3 defaultSize = Vector3.zero;
 
 	public void OnPointerDown (){
 		if (GetScrollTile().GetComponent<ScrollTile>() != null){
@@ -13,7 +13,7 @@ public class ScrollTileOnButton : MonoBehaviour {
 		transform.localScale *= scaling;
 	}
 	public void OnPointerExit(){
-		if (defaultSize != Vector2.zero){
+		if (defaultSize != Vector3.zero){
 			transform.localScale = defaultSize;
 		}
 	}
