@@ -194,8 +194,8 @@ public class GameMain : MainBase
 
         //振り子の色
         int[] color = GlobalHelper.GetNowColor(0);
-        // The opening arc is 120 degrees wide. Index 7 is MAINPLATE.
-        this.m_gameMainObject[7].GetComponent<CircleState>().CreateMainPlate(120, color);
+        // The opening arc is 120 degrees wide.
+        this.m_gameMainObject[(int)MainObjectType.MAINPLATE].GetComponent<CircleState>().CreateMainPlate(120, color);
 
         tapCount = 0;
         nowScore = 0;
@@ -212,7 +212,7 @@ public class GameMain : MainBase
         m_bgFade.GetComponent<BackGround>().SetBgSprite(GlobalData.GetBgSpriteOne(spriteNum),spriteNum);
 
 		//記録関連
-		this.m_gameMainObject[11].GetComponent<FontSprite>().SetFontObject(GlobalData.GetHighRecord().ToString());
+		this.m_gameMainObject[(int)MainObjectType.RECORD_FONT].GetComponent<FontSprite>().SetFontObject(GlobalData.GetHighRecord().ToString());
 		
         if (GlobalData.GetNowSceneMode() == GlobalData.GD_SCENE_NUMBER.GAMESCENE)
 		{
@@ -268,7 +268,7 @@ public class GameMain : MainBase
         ChangeUIType(GlobalData._currUITYPE);
         CallPointerChange(GameSetting.ROOT_DIRECTION_TYPE.LEFT);
         m_gameMainObject[(int)MainObjectType.NOWSCORE_FONT].GetComponent<FontSprite>().SetFontObject(nowScore.ToString());
-        m_gameMainObject[7].GetComponent<BackGround>().SetBgColor(GlobalHelper.GetNowColor(tapCount));
+        m_gameMainObject[(int)MainObjectType.MAINPLATE].GetComponent<BackGround>().SetBgColor(GlobalHelper.GetNowColor(tapCount));
     }
 
     private void SaveEndlessScore(int saveScore)
@@ -411,7 +411,7 @@ public class GameMain : MainBase
         }
 
         //背景色変更
-        m_gameMainObject[7].GetComponent<BackGround>().StartChangeColor(GlobalHelper.GetNowColor(this.tapCount));
+        m_gameMainObject[(int)MainObjectType.MAINPLATE].GetComponent<BackGround>().StartChangeColor(GlobalHelper.GetNowColor(this.tapCount));
 
         m_bg.GetComponent<BackGround>().StartChangeColor(GlobalHelper.GetNowBGColor(this.tapCount));
 

@@ -51,8 +51,8 @@ public class PendulumSwing : MonoBehaviour {
 		// The swing turns round once the angle has crossed back into the far half: facing RIGHT at
 		// 90..180 or LEFT at 180..270, so each swing runs from one limit through 0/360 to the
 		// other.
-		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.RIGHT && RIGHT_MIN <= GetPendulunRotation().z && GetPendulunRotation().z < 180 ||  
-		    rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT && 180 < GetPendulunRotation().z && GetPendulunRotation().z <= LEFT_MAX ){
+		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.RIGHT && RIGHT_MIN <= GetPendulunRotation().z && GetPendulunRotation().z < RIGHT_MAX ||  
+		    rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT && LEFT_MIN < GetPendulunRotation().z && GetPendulunRotation().z <= LEFT_MAX ){
 			SetRotateState();
 		}
 		
@@ -72,10 +72,10 @@ public class PendulumSwing : MonoBehaviour {
 		// Clamp to the limit if this step overshot into the forbidden half; for example, LEFT
 		// reaching 200 is set to 270, and the next call then reverses.
 		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT &&
-		   180 < rotate.z && rotate.z < LEFT_MAX ){
+		   LEFT_MIN < rotate.z && rotate.z < LEFT_MAX ){
 			rotate.z = LEFT_MAX;
 		}else if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.RIGHT && 
-		         RIGHT_MIN < rotate.z && rotate.z < 180 ){
+		         RIGHT_MIN < rotate.z && rotate.z < RIGHT_MAX ){
 			rotate.z = RIGHT_MIN;
 		}
 		//角度をセット
