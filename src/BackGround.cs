@@ -135,7 +135,7 @@ public class BackGround : MonoBehaviour {
 	}
 
 	public void SetShareScreenShotBackground(){
-		int bgMode = GlobalHelper.GetBGSpriteNum ((int)GlobalData.GetCurrentScore ());
+		int bgMode = GlobalHelper.GetBGSpriteNum (GlobalData.GetCurrentScore ());
 		this.SetBgSprite (GlobalData.GetBgSpriteOne (bgMode), bgMode);
 	}
 

@@ -40,11 +40,11 @@ public class CircleState : MonoBehaviour {
         this.gameObject.transform.localScale = Vector3.one;
         this.gameObject.transform.localEulerAngles = new Vector3(0, 0, -angleError);
         // A radial fill draws nowAngle/360 of the image, so 120 degrees becomes 0.333.
-        this.gameObject.GetComponent<Image>().fillAmount = (float)(this.nowAngle / 360.0f);
+        this.gameObject.GetComponent<Image>().fillAmount = this.nowAngle / 360.0f;
         this.gameObject.GetComponent<Image>().color = new Vector4(
-                (float)(color[0] / 255.0f),
-                (float)(color[1] / 255.0f),
-                (float)(color[2] / 255.0f),
+                color[0] / 255.0f,
+                color[1] / 255.0f,
+                color[2] / 255.0f,
                 1.0f);
         this.gameObject.SetActive(true);
     }
@@ -62,7 +62,7 @@ public class CircleState : MonoBehaviour {
             this.leftAngle = 360 + this.leftAngle;
         }
         this.gameObject.transform.localEulerAngles = new Vector3(0, 0, -angleError);
-        this.gameObject.GetComponent<Image>().fillAmount = (float)(this.nowAngle / 360.0f);
+        this.gameObject.GetComponent<Image>().fillAmount = this.nowAngle / 360.0f;
     }
 
     public void CreateSubPlate(int startSize, int[] color, int start)
@@ -78,11 +78,11 @@ public class CircleState : MonoBehaviour {
         this.gameObject.transform.localPosition = GameSetting.CIRCLE_DEFAULT_POSITION;
         this.gameObject.transform.localScale = Vector3.one;
         this.gameObject.transform.localEulerAngles = new Vector3(0, 0, -angleError);
-        this.gameObject.GetComponent<Image>().fillAmount = (float)(this.nowAngle / 360.0f);
+        this.gameObject.GetComponent<Image>().fillAmount = this.nowAngle / 360.0f;
         this.gameObject.GetComponent<Image>().color = new Vector4(
-                (float)(color[0] / 255.0f),
-                (float)(color[1] / 255.0f),
-                (float)(color[2] / 255.0f),
+                color[0] / 255.0f,
+                color[1] / 255.0f,
+                color[2] / 255.0f,
                 1.0f);
         this.gameObject.SetActive(true);
     }
@@ -193,9 +193,9 @@ public class CircleState : MonoBehaviour {
     public void SetCircleColor(int[] color)
     {
         this.gameObject.GetComponent<Image>().color = new Vector4(
-                (float)(color[0] / 255.0f),
-                (float)(color[1] / 255.0f),
-                (float)(color[2] / 255.0f),
+                color[0] / 255.0f,
+                color[1] / 255.0f,
+                color[2] / 255.0f,
                 1.0f);
     }
 

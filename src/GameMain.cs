@@ -403,7 +403,7 @@ public class GameMain : MainBase
         else
         {
             SoundHelper.SoundPlay(SoundHelper.BGM_TYPE.SE_GOOD);
-            GameObject subCircle = Instantiate(circlePrefab) as GameObject;
+            GameObject subCircle = Instantiate(circlePrefab);
 
             subCircle.GetComponent<SubCircle>().SetSubCircle(this.gameObject, subSize, nextColor, subOrigin);
             subCircle.transform.SetParent(circleParent.transform, false);
@@ -664,7 +664,7 @@ public class GameMain : MainBase
 
     public void StartTapAnime()
     {
-        GameObject anime = Instantiate(tapAnime1Prefab) as GameObject;
+        GameObject anime = Instantiate(tapAnime1Prefab);
 
         Vector3 obj_pos = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetOmoriLocalPosition();
 
@@ -679,7 +679,7 @@ public class GameMain : MainBase
 
     public void StartGreatTapAnime()
     {
-        GameObject anime = Instantiate(tapAnime2Prefab) as GameObject;
+        GameObject anime = Instantiate(tapAnime2Prefab);
 
         Vector3 obj_pos = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetOmoriLocalPosition();
 
@@ -694,7 +694,7 @@ public class GameMain : MainBase
 
     public void StartHazureTapAnime()
     {
-        GameObject anime = Instantiate(hazureAnimePrefab) as GameObject;
+        GameObject anime = Instantiate(hazureAnimePrefab);
 
         Vector3 obj_pos = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetOmoriLocalPosition();
 

@@ -80,7 +80,7 @@ public class RankingMain : MainBase
         if (!string.IsNullOrEmpty(result.RawResult))
         {
             string rawResult = Regex.Unescape(result.RawResult);
-            FBUserData userData = JsonUtility.FromJson<FBUserData>(rawResult.ToString());
+            FBUserData userData = JsonUtility.FromJson<FBUserData>(rawResult);
             nameList.Add(userData.name);
         }
         else
@@ -94,7 +94,7 @@ public class RankingMain : MainBase
         if (!string.IsNullOrEmpty(result.RawResult))
         {
             string rawResult = Regex.Unescape(result.RawResult);
-            FBFriendData friendData = JsonUtility.FromJson<FBFriendData>(rawResult.ToString());
+            FBFriendData friendData = JsonUtility.FromJson<FBFriendData>(rawResult);
 
             // Set to the raw friend count before the player's own id is skipped. It stays -1 until
             // this response arrives, which holds the wait in PHASE_FB_LOGIN_CHECK.
@@ -130,7 +130,7 @@ public class RankingMain : MainBase
         {
             string rawResult = Regex.Unescape(result.RawResult);
 
-            FBPermissionData userData = JsonUtility.FromJson<FBPermissionData>(rawResult.ToString());
+            FBPermissionData userData = JsonUtility.FromJson<FBPermissionData>(rawResult);
 
             // The login restarts if the permission data is missing or any of the three required
             // permissions is not "granted".
@@ -708,7 +708,7 @@ public class RankingMain : MainBase
                     if (!string.IsNullOrEmpty(result.RawResult))
                     {
                         string rawResult = Regex.Unescape(result.RawResult);
-                        FBUserData userData = JsonUtility.FromJson<FBUserData>(rawResult.ToString());
+                        FBUserData userData = JsonUtility.FromJson<FBUserData>(rawResult);
 
                         myRankingObject.GetComponent<RankingTile>().SetUserName(userData.name);
                     }
