@@ -96,9 +96,6 @@ public class CircleState : MonoBehaviour {
     {
         int nowPen = GlobalHelper.FloorFloatToInt(pen);
 
-        Vector3 CS_angle = this.gameObject.transform.localEulerAngles;
-        CS_angle.z +=  this.gameObject.GetComponent<Image>().fillAmount * 360.0f;
-
         bool isGreat = false;
         if(dir == GameSetting.ROOT_DIRECTION_TYPE.LEFT) {
             if (this.CheckAngleSize(this.leftAngle, nowPen) <= 3 &&

@@ -696,11 +696,7 @@ public class GameMain : MainBase
     {
         GameObject anime = Instantiate(hazureAnimePrefab);
 
-        Vector3 obj_pos = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetOmoriLocalPosition();
-
-        obj_pos += GameSetting.CIRCLE_DEFAULT_POSITION;
-        // The miss effect is placed at the centre of hazureParent. The obj_pos computed above is
-        // not used.
+        // The miss effect is placed at the centre of hazureParent.
         anime.transform.SetParent(this.hazureParent.transform, false);
         anime.transform.localPosition = Vector3.zero;
 

@@ -309,8 +309,7 @@ public class GlobalData : MonoBehaviour {
         get
         {
             // Only a stored 1 counts as agreed, so a missing key reads as not agreed.
-            bool ret = PlayerPrefs.GetInt(kTerm, 0) == 1;
-            return ret;
+            return PlayerPrefs.GetInt(kTerm, 0) == 1;
         }
         set
         {
@@ -418,9 +417,8 @@ public class GlobalData : MonoBehaviour {
         SetPlayerPrefsInt(SaveKeyType.SAVEKEY_SOUND, soundFlag);
     }
     public static bool GetSoundFlag() {
-        // A soundFlag of 0 means sound on in this getter, and SetSoundFlag(true) stores 1.
-        int ret = (soundFlag == 0) ? 0 : 1;
-        return (ret == 1);
+        // Any nonzero soundFlag means sound on in this getter, and SetSoundFlag(true) stores 1.
+        return soundFlag != 0;
     }
 
     //初回起動時のみ実行の場合はここ、
@@ -575,8 +573,7 @@ public class GlobalData : MonoBehaviour {
     }
     public static bool GetRecordFlag()
     {
-        int ret = (recordFlag == 0) ? 0 : 1;
-        return (ret == 1);
+        return recordFlag != 0;
     }
     #endregion
     #region 広告ボタン表示用
@@ -619,8 +616,6 @@ public class GlobalData : MonoBehaviour {
         }
         else
         {
-            thisObj = null;
-            thisObj = new NCMBObject(NIFTY_DATA_BASE); //初期化
             thisObj["FaceBookID"] = string.Empty;
             thisObj["UserName"] = string.Empty;
         }

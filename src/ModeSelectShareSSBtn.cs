@@ -13,7 +13,6 @@ public class ModeSelectShareSSBtn : ShareScreenShot
 	{
 		// The capture is asynchronous, so sharing waits a second for the file to be written.
 		Application.CaptureScreenshot("screenShot.png");
-		string texture_url = Application.persistentDataPath + "/screenShot.png";
 		
 		yield return new WaitForSeconds(1);
 		

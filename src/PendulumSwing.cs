@@ -152,7 +152,6 @@ public class PendulumSwing : MonoBehaviour {
 		// Turns the rod angle into the bob offset on a 405-unit radius; at Z 90 the offset is
 		// (405, 0), and at Z 0 it is (0, -405).
 		Vector3 pendPara = gameObject.transform.localEulerAngles;
-		Vector3 omoriPosition = m_omori.transform.localPosition;
 		
 		float Angl = pendPara.z;
 		float rightAngl = (RIGHT_MIN - Angl ) * Mathf.Deg2Rad;

@@ -215,11 +215,6 @@ public class RankingMain : MainBase
 		/* 初期化 */
         changeWaitCounter = CHANGE_WAIT;
         firstFBWaitCounter = 0;
-        scoreList = null;
-        allIdList = null;
-        rankingIdList = null;
-        nameList = null;
-        textureList = null;
 
         scoreList = new List<int>();
         allIdList = new List<string>();
@@ -608,8 +603,6 @@ public class RankingMain : MainBase
 
         for (int i = 0; i < nameList.Count; ++i)
         {
-            tile = null;
-
             tile = Instantiate(loadTile);
 
             // The top three get a medal in place of a rank number. The local position is saved

@@ -23,8 +23,6 @@ public class SubCircle : MonoBehaviour
 			// Position is a linear blend of From to To by Bunshi, which grows by deltaTime/Sec
 			// each frame and is never capped here, so the piece keeps moving past To unless
 			// EndSubCircleMove stops it.
-			var delta = MOVE_SPEED * t;
-			Vector3 pos = gameObject.transform.localPosition;
 			var f = From;
 			var d = To - f;
 			gameObject.transform.localPosition = f + Vector3.Scale(d, new Vector3(Bunshi, Bunshi, Bunshi));

@@ -17,8 +17,6 @@ public class TapGround : MonoBehaviour {
 		// centre.
 		var canvasScale = size * 2; // 画面の中心が原点なので2倍する
 		var scale = canvasScale.y / canvasScale.x; // 縦横比
-		canvasScale.x = canvasScale.x / 5.625f;
-		canvasScale.y = canvasScale.y / 10.0f;
 		//  サイズ調整
 		var rect = gameObject.GetComponent<RectTransform>();
 		var width = rect.sizeDelta.x;

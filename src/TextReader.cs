@@ -25,7 +25,6 @@ public class TextReader : MonoBehaviour {
 	/// <returns>The message datas.</returns>
 	public static MessageData GetMessageDatas(){
 		string json = GetJsonString(PASS_MESSAGE);
-		var data = System.Text.Encoding.UTF8.GetBytes(json);
 		//jsonを形に当てはめる
 
 		return JsonUtility.FromJson<MessageData>(json);
