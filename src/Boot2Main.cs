@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Boot2Main : MonoBehaviour {
 	private float nextCounter;
-	private bool isMoveSceen = true;
+	private bool isMoveScene = true;
 
 	private void CloseScene(){
 	}
@@ -17,9 +17,9 @@ public class Boot2Main : MonoBehaviour {
 	void Update () {
 		// The flag makes the scene move fire once even though the counter keeps falling below
 		// zero.
-		if (nextCounter <= 0 && this.isMoveSceen) {
+		if (nextCounter <= 0 && this.isMoveScene) {
 			SceneConductor.MoveScene (SceneConductor.SCENE_NUMBER.BOOTSCENE);
-			isMoveSceen = false;
+			isMoveScene = false;
 		}
 
 		nextCounter -= Time.deltaTime;

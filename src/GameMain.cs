@@ -370,10 +370,10 @@ public class GameMain : MainBase
             return;
         }
 
-        Vector3 subP = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetPendulunRotation();
+        Vector3 subP = m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetPendulumRotation();
 
         Debug.Log("TapDisplay: " + m_gameMainObject[(int)MainObjectType.FURIKO].GetComponent<PendulumSwing>().GetRotateState());
-        m_gameMainObject[(int)MainObjectType.MAINPLATE].GetComponent<CircleState>().CheckRotation(subP.z, m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().GetNoWDirect());
+        m_gameMainObject[(int)MainObjectType.MAINPLATE].GetComponent<CircleState>().CheckRotation(subP.z, m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().GetNowDirect());
 
         // The cooldown restarts even when the tap failed.
         noTouchCounter = NOTOUCH_TIMER;
@@ -640,12 +640,12 @@ public class GameMain : MainBase
         }
 
         m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().SetPendulumAngle(pAngle);
-        m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().SetNoWDirect(dir);
+        m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().SetNowDirect(dir);
     }
 
     public void CallPointerChangeFromPlate()
     {
-        GameSetting.ROOT_DIRECTION_TYPE nowS = m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().GetNoWDirect();
+        GameSetting.ROOT_DIRECTION_TYPE nowS = m_gameMainObject[(int)MainObjectType.POINTER].GetComponent<PendulumPointer>().GetNowDirect();
         if (nowS == GameSetting.ROOT_DIRECTION_TYPE.LEFT)
         {
             this.CallPointerChange(GameSetting.ROOT_DIRECTION_TYPE.RIGHT);

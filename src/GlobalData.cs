@@ -304,7 +304,7 @@ public class GlobalData : MonoBehaviour {
     }
 
     //利用規約の同意を管理
-    public static bool TermComfirmed
+    public static bool TermConfirmed
     {
         get
         {
@@ -708,11 +708,11 @@ public class GlobalData : MonoBehaviour {
         }
 
         //簡易認証用に使われているかをチェック
-        NCMBQuery<NCMBObject> findQuery3 = new NCMBQuery<NCMBObject>(NIFTY_DATA_BASE);
-        findQuery3.WhereEqualTo("FaceBookID", faceBookId);
+        NCMBQuery<NCMBObject> findQuery = new NCMBQuery<NCMBObject>(NIFTY_DATA_BASE);
+        findQuery.WhereEqualTo("FaceBookID", faceBookId);
         // The same Facebook ID is cleared from any other row, so only this player's row keeps it;
         // these async calls are not awaited.
-        findQuery3.FindAsync(delegate(List<NCMBObject> objList, NCMBException e)
+        findQuery.FindAsync(delegate(List<NCMBObject> objList, NCMBException e)
         {
             if (e != null)
             {

@@ -15,7 +15,7 @@ public class OpenWindowButton : MonoBehaviour {
         GlobalData.SoundPlay(pushSE);
         // Once the terms are accepted, opening the terms dialog goes straight to the ranking scene
         // instead of showing the dialog again.
-        if (GlobalData.TermComfirmed && dialogType == DialogManager.DIALOG_TYPE.TERMDIALOG)
+        if (GlobalData.TermConfirmed && dialogType == DialogManager.DIALOG_TYPE.TERMDIALOG)
         {
             Handheld.StopActivityIndicator();
             // The scene number is recorded before loading, matching SceneChangeButton.

@@ -24,7 +24,7 @@ public class PendulumPointer : MonoBehaviour {
 	void Update () {
 	}
 
-    public Vector3 GetPendulunRotation()
+    public Vector3 GetPendulumRotation()
     {
         return this.gameObject.transform.localEulerAngles;
     }
@@ -44,12 +44,12 @@ public class PendulumPointer : MonoBehaviour {
         }
     }
 
-    public void SetNoWDirect(GameSetting.ROOT_DIRECTION_TYPE dir)
+    public void SetNowDirect(GameSetting.ROOT_DIRECTION_TYPE dir)
     {
         this.nowDirect = dir;
     }
 
-    public GameSetting.ROOT_DIRECTION_TYPE GetNoWDirect()
+    public GameSetting.ROOT_DIRECTION_TYPE GetNowDirect()
     {
         return this.nowDirect;
     }

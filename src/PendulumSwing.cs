@@ -51,8 +51,8 @@ public class PendulumSwing : MonoBehaviour {
 		// The swing turns round once the angle has crossed back into the far half: facing RIGHT at
 		// 90..180 or LEFT at 180..270, so each swing runs from one limit through 0/360 to the
 		// other.
-		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.RIGHT && RIGHT_MIN <= GetPendulunRotation().z && GetPendulunRotation().z < RIGHT_MAX ||  
-		    rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT && LEFT_MIN < GetPendulunRotation().z && GetPendulunRotation().z <= LEFT_MAX ){
+		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.RIGHT && RIGHT_MIN <= GetPendulumRotation().z && GetPendulumRotation().z < RIGHT_MAX ||  
+		    rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT && LEFT_MIN < GetPendulumRotation().z && GetPendulumRotation().z <= LEFT_MAX ){
 			SetRotateState();
 		}
 		
@@ -99,14 +99,14 @@ public class PendulumSwing : MonoBehaviour {
 		// Speed grows each frame while moving away from the limit and shrinks when at or past it,
 		// always held in 0.1..2.0.
 		if( rotationState == GameSetting.ROOT_DIRECTION_TYPE.LEFT ){
-			if( GetPendulunRotation().z >= LEFT_MAX ) {
+			if( GetPendulumRotation().z >= LEFT_MAX ) {
 				// This reads Time.deltaTime, not the timeDelta argument.
 				axisValue = axisValue - Time.deltaTime ;
 			}else{
 				axisValue = axisValue + Time.deltaTime ;
 			}
 		}else if(rotationState ==  GameSetting.ROOT_DIRECTION_TYPE.RIGHT ){
-			if(GetPendulunRotation().z <= RIGHT_MIN){
+			if(GetPendulumRotation().z <= RIGHT_MIN){
 				axisValue = axisValue - Time.deltaTime ;
 			}else{
 				axisValue = axisValue + Time.deltaTime ;
@@ -123,7 +123,7 @@ public class PendulumSwing : MonoBehaviour {
 	}
 	
 	//振り子の角度取得
-	public Vector3 GetPendulunRotation()
+	public Vector3 GetPendulumRotation()
 	{
 		return gameObject.transform.localEulerAngles;
 	}

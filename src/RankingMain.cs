@@ -754,9 +754,9 @@ public class RankingMain : MainBase
 
         if (isFBRanking)
         {
-            GameObject inviteFiend = Instantiate(inviteFriendPrefab);
-            inviteFiend.SetActive(true);
-            scrollTileObject.GetComponent<ScrollTile>().PushScrollObject(inviteFiend);
+            GameObject inviteFriend = Instantiate(inviteFriendPrefab);
+            inviteFriend.SetActive(true);
+            scrollTileObject.GetComponent<ScrollTile>().PushScrollObject(inviteFriend);
         }
 
         scrollTileObject.GetComponent<ScrollTile>().OnUpdatePushEnd();

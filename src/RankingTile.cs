@@ -10,9 +10,9 @@ public class RankingTile : MonoBehaviour
     {
         transform.FindChild("RankSprite").GetComponent<FontSprite>().SetFontObject(setRank.ToString());
     }
-    public void SetScore(int setRank)
+    public void SetScore(int setScore)
     {
-        transform.FindChild("ScoreSprite").GetComponent<FontSprite>().SetFontObject(setRank.ToString());
+        transform.FindChild("ScoreSprite").GetComponent<FontSprite>().SetFontObject(setScore.ToString());
     }
     public void SetUserName(string setName)
     {

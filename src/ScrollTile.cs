@@ -273,13 +273,13 @@ public class ScrollTile : MonoBehaviour {
 	public void OnUpdatePushEnd()
 	{
 		//アイテム配置下限
-		float interfal = -buttonLayoutSpace.y;
+		float interval = -buttonLayoutSpace.y;
 		// Integer division gives row count plus one; 7 tiles at 3 per row gives 6/3 + 2 = 4. With
 		// 0 tiles, -1/3 is 0 in C#, giving 2.
 		float height = (pushObjCount - 1) / buttonLayoutPlacementNum + 2;
 		maxTop = 0f;
 		// Scroll range is the content height minus this panel's height plus the bottom margin.
-		maxUnder = interfal * height - GetComponent<RectTransform> ().sizeDelta.y + buttonLayoutUnderMargin;
+		maxUnder = interval * height - GetComponent<RectTransform> ().sizeDelta.y + buttonLayoutUnderMargin;
 
 		// If the content fits, scrolling is disabled and the bar is hidden; iPad never shows the
 		// bar.

@@ -26,11 +26,11 @@ public class TermDialog : MonoBehaviour {
 	}
 
     public void OnBtnDeclineClicked(){
-        // Declining only closes the dialog; TermComfirmed is left unchanged.
+        // Declining only closes the dialog; TermConfirmed is left unchanged.
         Destroy(this.gameObject);
     }
     public void OnBtnAcceptClicked() {
         // Accepting sets the flag but leaves the dialog open.
-        GlobalData.TermComfirmed = true;
+        GlobalData.TermConfirmed = true;
     }
 }

@@ -64,7 +64,7 @@ public static class Launch
 
     public static GameMain Game { get { return UnityEngine.Object.FindObjectOfType<GameMain>(); } }
     public static CircleState Plate { get { return Get<CircleState>("MainPlate"); } }
-    public static float Swing { get { return Get<PendulumSwing>("Furiko").GetPendulunRotation().z; } }
+    public static float Swing { get { return Get<PendulumSwing>("Furiko").GetPendulumRotation().z; } }
 
     /// <summary>Runs frames past the tap cooldown and until the pendulum's angle passes the test, then taps.</summary>
     public static string TapWhen(Func<int, bool> angle)

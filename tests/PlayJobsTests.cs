@@ -53,7 +53,7 @@ public class PlayJobsTests
         Assert.Equal(Msg(ID.Tutorial_1) + "\n\n" + Msg(ID.Tutorial_2), Get<Text>("TutorialText").text);
         PendulumPointer pointer = Get<PendulumPointer>("Pointer");
         Assert.Equal(Plate.GetLeftAngle(), pointer.nowAngle);
-        Assert.Equal(DIR.LEFT, pointer.GetNoWDirect());
+        Assert.Equal(DIR.LEFT, pointer.GetNowDirect());
     }
 
     [Fact]
@@ -67,13 +67,13 @@ public class PlayJobsTests
         Assert.Equal(1, Game.nowScore);
         Assert.Equal(left, Plate.GetLeftAngle());
         Assert.Empty(Game.circleParent.transform.Cast<Transform>());
-        Assert.Equal(DIR.RIGHT, Get<PendulumPointer>("Pointer").GetNoWDirect());
+        Assert.Equal(DIR.RIGHT, Get<PendulumPointer>("Pointer").GetNowDirect());
 
         Assert.Contains("[sound] good", TapWhen(Good));
         Assert.Equal(2, Game.nowScore);
         Assert.Equal("2", Number("NowScore"));
         Assert.True(Up(Plate.GetLeftAngle(), Plate.GetRightAngle()) < Up(left, right));
-        Assert.Equal(DIR.LEFT, Get<PendulumPointer>("Pointer").GetNoWDirect());
+        Assert.Equal(DIR.LEFT, Get<PendulumPointer>("Pointer").GetNowDirect());
         Transform piece = Game.circleParent.transform.Cast<Transform>().Single();
         Vector3 at = piece.localPosition;
         Do("wait 0.3");
@@ -364,17 +364,17 @@ public class PlayJobsTests
         swing.SetPendulumAngle(272);
         swing.rotationState = DIR.LEFT;
         swing.MovePendulum(0.5f);
-        Assert.Equal(270f, swing.GetPendulunRotation().z);
+        Assert.Equal(270f, swing.GetPendulumRotation().z);
         swing.MovePendulum(Host.FrameTime);
         Assert.Equal(DIR.RIGHT, swing.GetRotateState());
-        Assert.True(swing.GetPendulunRotation().z > 270f);
+        Assert.True(swing.GetPendulumRotation().z > 270f);
 
         swing.SetPendulumAngle(88);
         swing.MovePendulum(0.5f);
-        Assert.Equal(90f, swing.GetPendulunRotation().z);
+        Assert.Equal(90f, swing.GetPendulumRotation().z);
         swing.MovePendulum(Host.FrameTime);
         Assert.Equal(DIR.LEFT, swing.GetRotateState());
-        Assert.True(swing.GetPendulunRotation().z < 90f);
+        Assert.True(swing.GetPendulumRotation().z < 90f);
     }
 
     [Fact]

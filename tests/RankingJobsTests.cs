@@ -31,7 +31,7 @@ public class RankingJobsTests
     /// <summary>A returning player who was offered the login and is not logged in sees the world ranking first.</summary>
     private static void ToWorldRanking()
     {
-        GlobalData.TermComfirmed = true;
+        GlobalData.TermConfirmed = true;
         GlobalData.SetFBViewFlag(true);
         Do("click RankingBtn", "wait 2");
     }
@@ -57,10 +57,10 @@ public class RankingJobsTests
         Assert.Contains("[browser] open " + GameSetting.URL_PASS[(int)GameSetting.URL_TYPE.POLICY], Output("click PolicyBtn"));
         Do("click DeclineBtn");
         Assert.False(Shown("TermDialog"));
-        Assert.False(GlobalData.TermComfirmed);
+        Assert.False(GlobalData.TermConfirmed);
 
         Do("click RankingBtn", "click AcceptBtn", "wait 1");
-        Assert.True(GlobalData.TermComfirmed);
+        Assert.True(GlobalData.TermConfirmed);
         Assert.Equal("RankingScene", Host.activeScene);
         Do("wait 5", "click OkBtn", "click BackBtn", "wait 1", "click RankingBtn");
         Assert.False(Shown("TermDialog"));
@@ -257,7 +257,7 @@ public class RankingJobsTests
     public void MissingPermissionsRestartTheLoginWithAllThree()
     {
         ToTitle();
-        GlobalData.TermComfirmed = true;
+        GlobalData.TermConfirmed = true;
         FB.LogInWithReadPermissions(new List<string> { "public_profile" });
         string output = Output("click RankingBtn", "wait 6");
         Assert.Contains("FB My ID", output);
