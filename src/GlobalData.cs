@@ -41,7 +41,7 @@ public class GlobalData : MonoBehaviour {
     private static bool ListnersAdded = false;
     public static int UITYPE_GAME = 1;
     public static int UITYPE_GAMEOVER = 2;
-    public static int _currUITYPE = 1;
+    public static int _currUITYPE = UITYPE_GAME;
     public static bool isCanMovePendulum = true;
 
     private static string nowBgmTitle;

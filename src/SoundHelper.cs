@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SoundHelper : MonoBehaviour
 {
-	public static int LOOP_BGM_NUM = 5;
+	public static int LOOP_BGM_NUM = (int)BGM_TYPE.BGM_MAIN01;
 	public static int SE_END_NUM = LOOP_BGM_NUM - 1;
 
 	public enum BGM_TYPE {
