@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class SubCircle : MonoBehaviour
 {
-	private const int MOVE_SPEED = 60;
-
 	public GameObject m_circle;
 	
 	private GameSetting.ROOT_DIRECTION_TYPE directType = GameSetting.ROOT_DIRECTION_TYPE.LEFT;
